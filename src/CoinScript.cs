@@ -1,0 +1,29 @@
+using UnityEngine;
+using System.Collections;
+
+public class CoinScript : MonoBehaviour {
+	public GameObject coinParticle;
+	private float coinTime=0.2f;
+
+
+	// Use this for initialization
+	void Start () {
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		transform.Translate (0, 0.1f, 0);
+		// Starts a new KillCoin every frame; after coinTime the first one adds the score and
+		// destroys the coin, and the later ones stop with the object.
+		StartCoroutine (KillCoin ());
+	}
+	IEnumerator KillCoin(){
+			yield return new WaitForSeconds (coinTime);
+			AddCoin ();
+			Instantiate (coinParticle, transform.position, transform.rotation);
+			Destroy (gameObject);
+	}
+	void AddCoin(){
+		PlayerController.score ++;
+	}
+}
