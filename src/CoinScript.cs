@@ -8,14 +8,12 @@ public class CoinScript : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+		StartCoroutine (KillCoin ());
 	}
 	
 	// Update is called once per frame
 	void Update () {
 		transform.Translate (0, 0.1f, 0);
-		// Starts a new KillCoin every frame; after coinTime the first one adds the score and
-		// destroys the coin, and the later ones stop with the object.
-		StartCoroutine (KillCoin ());
 	}
 	IEnumerator KillCoin(){
 			yield return new WaitForSeconds (coinTime);

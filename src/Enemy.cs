@@ -121,8 +121,7 @@ public class Enemy : MonoBehaviour {
 				break;
 
 			}
-			// isJump is only set in Fly mode and keeps its last value after a stomp turns the
-			// enemy to Walk.
+			// isJump is only set in Fly mode; the stomp that turns the enemy to Walk clears it.
 			if (isJump == true) {
 				rigidbody2D.velocity=new Vector2(velocity.x,4f);
 			}
@@ -143,6 +142,7 @@ public class Enemy : MonoBehaviour {
 				// stomp kills it.
 				gameObject.GetComponent<SpriteRenderer>().sprite=Turtle;
 				activityState = ActivityState.Walk;
+				isJump = false;
 				col.transform.parent.SendMessage ("AddForceJump");
 
 			} else {
@@ -237,8 +237,7 @@ public class Enemy : MonoBehaviour {
 			Destroy (gameObject);
 		} else if (nameState == NameState.Creep) {
 			moveSpeed = 0;
-			gameObject.GetComponent<BoxCollider> ().enabled = false;
-			gameObject.GetComponent<CharacterController> ().enabled = false;
+			gameObject.GetComponent<CircleCollider2D> ().enabled = false;
 			Destroy (gameObject, 3f);
 		} else if (nameState == NameState.Nhim) {
 		}

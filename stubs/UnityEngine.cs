@@ -198,7 +198,7 @@ namespace UnityEngine {
 
 	public static class Time {
 		public static float time => (float)Engine.now;
-		public static float deltaTime => (float)Engine.frameTime;
+		public static float deltaTime => (float)(Engine.frameTime * Engine.ticks);
 	}
 
 	public class WaitForSeconds {
@@ -244,13 +244,17 @@ namespace UnityEngine {
 	public static class Engine {
 		internal const double frameTime = 0.02;
 		static int frames;
+		internal static int ticks = 1;
 		internal static double now => frames * frameTime;
 		internal static List<GameObject> scene = new List<GameObject> ();
 		internal static List<(MonoBehaviour owner, IEnumerator routine, double due)> coroutines = new ();
 		internal static List<(GameObject gameObject, double due)> destroys = new ();
 
-		// (host) One frame: Start, Update, due coroutines, movement by velocity, due Destroys, then the clock.
-		public static void Frame () {
+		// (host) One frame, ticks frame times after the last (more is a hitch): Start, Update, due coroutines,
+		// movement by velocity, due Destroys, then the clock.
+		public static void Frame (int ticks = 1) {
+			frames += ticks - 1;
+			Engine.ticks = ticks;
 			var scripts = scene.Where (g => g.activeSelf).SelectMany (g => g.components.OfType<MonoBehaviour> ()).Where (s => s.enabled).ToList ();
 			foreach (var script in scripts.Where (s => !s.started).ToList ()) {
 				script.started = true;

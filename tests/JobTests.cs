@@ -45,8 +45,10 @@ public class JobTests {
 		enemy.gameObject.AddComponent<Rigidbody2D> ();
 		enemy.gameObject.AddComponent<SpriteRenderer> ();
 		enemy.gameObject.AddComponent<CircleCollider2D> ();
-		enemy.gameObject.AddComponent<BoxCollider> ();
-		enemy.gameObject.AddComponent<CharacterController> ();
+		if (kind == Enemy.NameState.ChuonChuon) {
+			enemy.gameObject.AddComponent<BoxCollider> ();
+			enemy.gameObject.AddComponent<CharacterController> ();
+		}
 		enemy.runSprite = new [] { new Sprite (), new Sprite () };
 		enemy.Turtle = enemy.dieSprite = new Sprite ();
 		enemy.botLeft = Make ("botLeft", -0.5f, 0, enemy).transform;
@@ -128,6 +130,11 @@ public class JobTests {
 		Assert.Equal (1, PlayerController.score);
 		Assert.Null (GameObject.Find ("coin"));
 		Assert.Equal (1.2f, GameObject.Find ("particle(Clone)").transform.position.y, 4);
+
+		Make ("hitched").AddComponent<CoinScript> ().coinParticle = Make ("particle", 0, -50);
+		Frames (2);
+		Engine.Frame (20);
+		Assert.Equal (2, PlayerController.score);
 	}
 
 	[Fact]
@@ -171,6 +178,7 @@ public class JobTests {
 		var flyer = MakeEnemy (30, Enemy.ActivityState.Fly);
 		var nhim = MakeEnemy (40, Enemy.ActivityState.Walk, Enemy.NameState.Nhim);
 		var bricked = MakeEnemy (60, Enemy.ActivityState.Walk);
+		var brickedCreep = MakeEnemy (70, Enemy.ActivityState.Walk, Enemy.NameState.Creep);
 		Frames (1);
 		Touch (nhim, "Foot", player);
 		Touch (nhim, "Bullet");
@@ -181,12 +189,14 @@ public class JobTests {
 		Touch (flyer, "Foot", player);
 		Touch (creep, "Bullet");
 		Touch (bricked, "Brick");
+		Touch (brickedCreep, "Brick");
 		Frames (1);
 		Assert.Null (GameObject.Find ("enemy0"));
 		Assert.Equal (0, GameObject.Find ("shell0(Clone)").transform.position.x, 1);
 		Assert.NotNull (GameObject.Find ("enemy10"));
 		Assert.Same (creep.dieSprite, SpriteOf (creep));
 		Assert.False (creep.GetComponent<CircleCollider2D> ().enabled);
+		Assert.False (brickedCreep.GetComponent<CircleCollider2D> ().enabled);
 		Assert.Equal (-1, chuonChuon.transform.position.y, 4);
 		Assert.Same (flyer.Turtle, SpriteOf (flyer));
 		Assert.Equal (Enemy.ActivityState.Walk, flyer.activityState);
