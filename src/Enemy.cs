@@ -38,7 +38,7 @@ public class Enemy : MonoBehaviour {
 	private bool isRight;
 
 
-	private Vector3 myTransform;
+	private Vector3 startPosition;
 	private float distanceToHome;
 	private float distanceToPlayer;
 	public float moveSpeed=500f;
@@ -75,7 +75,7 @@ public class Enemy : MonoBehaviour {
 		pc = player.GetComponent<PlayerController>();
 		sr = gameObject.GetComponent<SpriteRenderer> ();
 		currentState = EnemyState.move;
-		myTransform = transform.position;
+		startPosition = transform.position;
 	}
 
 
