@@ -6,8 +6,8 @@ using UnityEngine;
 using Xunit;
 
 // One class: the stand-in's scene and the static fields are shared, so these tests never run in parallel.
-public class JobTests {
-	public JobTests () {
+public class GameTests {
+	public GameTests () {
 		Application.LoadLevel (0);
 		Application.hasQuit = false;
 		Input.held.Clear ();
